@@ -50,5 +50,76 @@ namespace MelraZo.AutoCAD.Tests {
       using (var r = new StreamReader(new DeflateStream(new MemoryStream(bytes, 62, bytes.Length - 62), CompressionMode.Decompress)))
         Assert.Equal(Text, r.ReadToEnd());
     }
+
+    [Fact]
+    public void ConfigThenText_DecompressesIntoText() {
+      Run("pc3", Write("plot.txt", Text));
+      Run(InDir("plot.pc3"), InDir("back.txt"));
+
+      Assert.Equal(Text, File.ReadAllText(InDir("back.txt")));
+    }
+
+    [Fact]
+    public void TextThenExistingConfig_CompressesAndKeepsItsHeader() {
+      Run("stb", Write("plot.txt", Text));
+      File.Copy(InDir("plot.stb"), InDir("plot.pc3"));
+
+      Run(Write("new.txt", "name=neu\n"), InDir("plot.pc3"));
+
+      Assert.Equal(Header(DataType.STB), File.ReadAllBytes(InDir("plot.pc3")).Take(60));
+      Assert.Equal("name=neu\n", Content(InDir("plot.pc3")));
+    }
+
+    [Fact]
+    public void ConfigAlone_WritesTextBesideIt_UnknownExtensionThrows() {
+      Run("pmp", Write("plot.txt", Text));
+      Run(InDir("plot.pmp"));
+
+      Assert.Equal(Text, File.ReadAllText(InDir("plot.pmp.txt")));
+      Assert.Throws<ArgumentException>(() => Run(InDir("plot.txt")));
+    }
+
+    [Fact]
+    public void OpenAndSave_ShowsCrLfAndStoresLfOnlyEdit() {
+      Run("pc3", Write("plot.txt", Text));
+      var cvt = new PlotConfigConverter(InDir("plot.pc3"), InDir("temp.txt"));
+
+      Assert.Equal(Text.Replace("\n", "\r\n"), cvt.GetContentForDisplay());
+      cvt.SetContent("name=neu\r\n");
+      Assert.Equal("name=neu\n", Content(InDir("plot.pc3")));
+    }
+
+    [Fact]
+    public void SaveAs_WritesNewFileOfSameTypeOnly() {
+      Run("pc3", Write("plot.txt", Text));
+      var cvt = new PlotConfigConverter(InDir("plot.pc3"), InDir("temp.txt"));
+
+      Assert.Throws<ArgumentException>(() => cvt.SaveAs(InDir("copy.ctb"), "name=neu\r\n"));
+      Assert.False(File.Exists(InDir("copy.ctb")));
+
+      cvt.SaveAs(InDir("copy.pc3"), "name=neu\r\n");
+      Assert.Equal("name=neu\n", Content(InDir("copy.pc3")));
+      cvt.SetContent("name=zwei\r\n");
+      Assert.Equal("name=zwei\n", Content(InDir("copy.pc3")));
+      Assert.Equal(Text, Content(InDir("plot.pc3")));
+    }
+
+    [Fact]
+    public void StaticDecompress_WritesText_MissingSourceThrows() {
+      Run("ctb", Write("plot.txt", Text));
+
+      PlotConfigConverter.Decompress(InDir("plot.ctb"), InDir("back.txt"));
+      Assert.Equal(Text, File.ReadAllText(InDir("back.txt")));
+      Assert.Throws<ArgumentNullException>(() => PlotConfigConverter.Decompress(InDir("missing.ctb"), InDir("back.txt")));
+    }
+
+    [Fact]
+    public void Compress_MissingText_ThrowsAndLeavesConfiguration() {
+      Run("pc3", Write("plot.txt", Text));
+      var before = File.ReadAllBytes(InDir("plot.pc3"));
+
+      Assert.Throws<NullReferenceException>(() => new PlotConfigConverter(InDir("plot.pc3"), InDir("missing.txt")).Compress());
+      Assert.Equal(before, File.ReadAllBytes(InDir("plot.pc3")));
+    }
   }
 }
