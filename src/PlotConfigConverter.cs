@@ -67,14 +67,14 @@ namespace MelraZo.AutoCAD {
       : this() {
 
       CompressedFile   = strCompressed;
-      // This runs before FileType is set, so if the file does not exist, the fallback header comes
-      // from the default FileType value, not from the extension.
-      InitializeHeaderFromSource();
 
       //ich verschiebe diesen Bereich, falls eine Headerdatei von ACAD angelegt wurde, sonst bekommt man immer einen Fehler
       FileType         = strCompressed.GetDataType();
       // The text copy sits next to the source, e.g. "plot.pc3" gives "plot.pc3.txt".
       UnCompressedFile = strCompressed + ".txt";
+      // Runs after FileType is set, so if the file does not exist, the fallback header comes from
+      // the extension.
+      InitializeHeaderFromSource();
 
       // Fields and header are already set when this throws, but the instance is never returned.
       if (FileType == DataType.unknown) {
@@ -89,8 +89,8 @@ namespace MelraZo.AutoCAD {
       UnCompressedFile = strUnCompressed;
 
       // Unlike the one-argument constructor, this one accepts an unknown type without throwing.
-      InitializeHeaderFromSource();
       FileType         = strCompressed.GetDataType();
+      InitializeHeaderFromSource();
     }
     /// <summary>
     /// Erstellen einer komprimierten Datei aus einer vorhanden
@@ -276,9 +276,9 @@ namespace MelraZo.AutoCAD {
       if (!File.Exists(strSource))
         throw new ArgumentNullException(nameof(strSource), "Quelle wurde nicht gefunden");
 
-      // The arguments go to the same constructor as Decompress, so strSource becomes
-      // CompressedFile and strTarget becomes UnCompressedFile.
-      var x = new PlotConfigConverter(strSource, strTarget);
+      // The constructor takes the compressed file first, so strTarget becomes CompressedFile and
+      // strSource becomes UnCompressedFile.
+      var x = new PlotConfigConverter(strTarget, strSource);
       x.Compress();
       x = null;
     }

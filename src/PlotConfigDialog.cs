@@ -44,7 +44,7 @@ namespace MelraZo.AutoCAD {
     public PlotConfigDialog() {
       InitializeComponent();
 
-      // One temp file per dialog serves as the text copy for every file opened.
+      // One temp file per dialog serves as the text copy for every file opened; Dispose deletes it.
       TempFile = Path.GetTempFileName();
       Converter = null;
     }
@@ -87,11 +87,11 @@ namespace MelraZo.AutoCAD {
         if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
           var myType = open.FileName.GetDataType();
 
-          pbExport.Enabled = true;
-          pbSave.Enabled   = true;
-          pbSaveAs.Enabled = true;
-
           if (myType != DataType.unknown) {
+            pbExport.Enabled = true;
+            pbSave.Enabled   = true;
+            pbSaveAs.Enabled = true;
+
             edtFile.Text = open.FileName;
             cbbType.SelectedItem = myType;
 
@@ -171,6 +171,9 @@ namespace MelraZo.AutoCAD {
       if (disposing && (components != null)) {
         components.Dispose();
       }
+      // die temporäre Datei des Dialogs entfernen
+      if (disposing && File.Exists(TempFile))
+        File.Delete(TempFile);
       base.Dispose(disposing);
     }
 

@@ -68,6 +68,10 @@ namespace MelraZo.AutoCAD.Tests {
 
       Assert.Equal(Header(DataType.STB), File.ReadAllBytes(InDir("plot.pc3")).Take(60));
       Assert.Equal("name=neu\n", Content(InDir("plot.pc3")));
+
+      // eine neue Konfiguration bekommt den Header ihres Typs
+      Run(InDir("new.txt"), InDir("new.ctb"));
+      Assert.Equal(Header(DataType.CTB), File.ReadAllBytes(InDir("new.ctb")).Take(60));
     }
 
     [Fact]
@@ -105,12 +109,16 @@ namespace MelraZo.AutoCAD.Tests {
     }
 
     [Fact]
-    public void StaticDecompress_WritesText_MissingSourceThrows() {
+    public void StaticDecompressAndCompress_WriteTarget_MissingSourceThrows() {
       Run("ctb", Write("plot.txt", Text));
 
       PlotConfigConverter.Decompress(InDir("plot.ctb"), InDir("back.txt"));
       Assert.Equal(Text, File.ReadAllText(InDir("back.txt")));
       Assert.Throws<ArgumentNullException>(() => PlotConfigConverter.Decompress(InDir("missing.ctb"), InDir("back.txt")));
+
+      PlotConfigConverter.Compress(Write("new.txt", "name=neu\n"), InDir("plot.ctb"));
+      Assert.Equal("name=neu\n", File.ReadAllText(InDir("new.txt")));
+      Assert.Equal("name=neu\n", Content(InDir("plot.ctb")));
     }
 
     [Fact]
