@@ -12,12 +12,11 @@ namespace MelraZo.AutoCAD
             // No arguments, or a null array, opens the window instead of converting.
             if (args != null && args.Length > 0)
             {
-                int antInt = args.Length;
                 ConversionMode mode = ConversionMode.Decompress;
 
                 // A single argument is always treated as a configuration file to decompress; the
                 // output name is left to the converter.
-                if (antInt == 1)
+                if (args.Length == 1)
                 {
                     if (args[0] == "?" || args[0] == "/?")
                         MessageBox.Show("Syntax:\r\n \r\nPlotConfigConverter.exe ohne Argumente startet die GUI\r\n\r\nWandelt eine Plotkonfiguration in eine Textdatei\r\n    PlotConfigConverter.exe <Plotkonfiguration> <Textdatei>\r\n\r\nWandelt eine Textdatei in eine Plotkonfiguration\r\n    PlotConfigConverter.exe <Textdatei> <Plotkonfiguration>\r\n\r\nWandelt eine Textdatei in eine Plotkonfiguration\r\n    PlotConfigConverter.exe < PC3 | PMP | STB |CTB > <Textdatei>\r\n\r\nPlotkonfiguration steht stellvertretend für alle PC3-, PMP-, CTB- und STB-Dateien", "Syntax-Hilfe", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -28,13 +27,13 @@ namespace MelraZo.AutoCAD
                         plotConfigConverter = null;
                     }
                 }
-                else if (antInt == 2)
+                else if (args.Length == 2)
                 {
                     // Matching uses the upper-cased argument, so "ctb" and "CTB" both count as
                     // keywords.
                     System.Collections.Generic.IEnumerable<string> DefinedTypes = DataTypeExtension.GetDefinedTypes();
 
-                    string plotCongigFile = string.Empty;
+                    string plotConfigFile = string.Empty;
                     string textFile = string.Empty;
                     DataType dataType = DataType.unknown;
 
@@ -43,34 +42,34 @@ namespace MelraZo.AutoCAD
                     // below never runs for it.
                     if (DefinedTypes.Contains(args[0].ToUpper()))
                     {
-                        plotCongigFile = args[1];
-                        dataType = DataTypeExtension.ToDataType(args[0]);
+                        plotConfigFile = args[1];
+                        dataType = args[0].ToDataType();
                     }
                     else if (DefinedTypes.Contains(args[1].ToUpper()))
                     {
-                        plotCongigFile = args[0];
-                        dataType = DataTypeExtension.ToDataType(args[1]);
+                        plotConfigFile = args[0];
+                        dataType = args[1].ToDataType();
                     }
-                    else if ((dataType = DataTypeExtension.GetDataType(args[0])) != DataType.unknown)
+                    else if ((dataType = args[0].GetDataType()) != DataType.unknown)
                     {
-                        plotCongigFile = args[0];
+                        plotConfigFile = args[0];
                         textFile = args[1];
                         mode = ConversionMode.Decompress;
                     }
-                    else if ((dataType = DataTypeExtension.GetDataType(args[1])) != DataType.unknown)
+                    else if ((dataType = args[1].GetDataType()) != DataType.unknown)
                     {
-                        plotCongigFile = args[1];
+                        plotConfigFile = args[1];
                         textFile = args[0];
                         mode = ConversionMode.Compress;
                     }
                     
                     // When neither argument is recognised, nothing happens and no message is
                     // shown.
-                    if (!string.IsNullOrEmpty(plotCongigFile))
+                    if (!string.IsNullOrEmpty(plotConfigFile))
                     {
                         if (!string.IsNullOrEmpty(textFile))
                         {
-                            PlotConfigConverter plotConfigConverter = new PlotConfigConverter(plotCongigFile, textFile);
+                            PlotConfigConverter plotConfigConverter = new PlotConfigConverter(plotConfigFile, textFile);
                             if (mode == ConversionMode.Decompress)
                                 plotConfigConverter.Decompress();
                             else
@@ -79,7 +78,7 @@ namespace MelraZo.AutoCAD
                         }
                         else if (dataType != DataType.unknown)
                         {
-                            PlotConfigConverter plotConfigConverter = new PlotConfigConverter(dataType, plotCongigFile);
+                            PlotConfigConverter plotConfigConverter = new PlotConfigConverter(dataType, plotConfigFile);
                             plotConfigConverter.Compress();
                             plotConfigConverter = null;
                         }
