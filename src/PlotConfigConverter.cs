@@ -147,22 +147,22 @@ namespace MelraZo.AutoCAD {
       var bCompress = false;
       // Compressing into a temp file first means CompressedFile is only truncated once compression
       // has finished.
-      var str = Path.GetTempFileName();
+      var strTempFile = Path.GetTempFileName();
 
       try {
-        using (var strOZ = new FileStream(str, FileMode.Create)) {
+        using (var strTempOutput = new FileStream(strTempFile, FileMode.Create)) {
           try {
             // The stream must be disposed before the temp file is reopened, so all compressed data
             // is written out.
-            using (var zOZ = new zlib.ZOutputStream(strOZ, zlib.zlibConst.Z_BEST_COMPRESSION)) {
-              using (var strCompress = new FileStream(UnCompressedFile, FileMode.Open)) {
-                StreamExtension.CopyTo(strCompress, zOZ);
+            using (var zlibOutput = new zlib.ZOutputStream(strTempOutput, zlib.zlibConst.Z_BEST_COMPRESSION)) {
+              using (var strInput = new FileStream(UnCompressedFile, FileMode.Open)) {
+                StreamExtension.CopyTo(strInput, zlibOutput);
                 bCompress = true;
               }
             }
           }
           finally {
-            strOZ.Close();
+            strTempOutput.Close();
           }
         }
       }
@@ -172,37 +172,37 @@ namespace MelraZo.AutoCAD {
 
       // The file is written as the 60-byte header followed by the zlib data, in the same layout
       // Decompress expects.
-      if (bCompress && File.Exists(str)) {
+      if (bCompress && File.Exists(strTempFile)) {
         // an Anfang Header einfügen
         try {
-          using (var x = new FileStream(str, FileMode.Open)) { // gepacktes File öffnen
+          using (var strTempInput = new FileStream(strTempFile, FileMode.Open)) { // gepacktes File öffnen
             try {
-              using (var strComp = new FileStream(CompressedFile, FileMode.Create)) {
+              using (var strOutput = new FileStream(CompressedFile, FileMode.Create)) {
                 try {
-                  strComp.Write(Header, 0, Header.Length);  // Header wegschreiben
-                  StreamExtension.CopyTo(x, strComp);
+                  strOutput.Write(Header, 0, Header.Length);  // Header wegschreiben
+                  StreamExtension.CopyTo(strTempInput, strOutput);
                 }
                 finally {
-                  strComp.Close();
+                  strOutput.Close();
                 }
               }
             }
             catch (Exception c) {
-              x.Close();
+              strTempInput.Close();
 
               throw new Exception("Fehler beim Schreiben der Datei", c);
             }
           }
         }
         catch (Exception c) {
-          throw new Exception("Fehler beim Lesen der Datei " + str, c);
+          throw new Exception("Fehler beim Lesen der Datei " + strTempFile, c);
         }
       }
 
       // The temp file is removed whether or not the copy ran; a failed delete is ignored.
-      if (File.Exists(str)) {
+      if (File.Exists(strTempFile)) {
         try {
-          File.Delete(str);
+          File.Delete(strTempFile);
         }
         catch { /* ignore errors from delete */ }
       }
@@ -258,9 +258,9 @@ namespace MelraZo.AutoCAD {
       if (!File.Exists(strSource))
         throw new ArgumentNullException(nameof(strSource), "Quelle wurde nicht gefunden");
 
-      var x = new PlotConfigConverter(strSource, strTarget);
-      x.Decompress();
-      x = null;
+      var plotConfigConverter = new PlotConfigConverter(strSource, strTarget);
+      plotConfigConverter.Decompress();
+      plotConfigConverter = null;
     }
     /// <summary>
     /// komprimiert die Datei strSource in die Datei strTarget
@@ -278,9 +278,9 @@ namespace MelraZo.AutoCAD {
 
       // The constructor takes the compressed file first, so strTarget becomes CompressedFile and
       // strSource becomes UnCompressedFile.
-      var x = new PlotConfigConverter(strTarget, strSource);
-      x.Compress();
-      x = null;
+      var plotConfigConverter = new PlotConfigConverter(strTarget, strSource);
+      plotConfigConverter.Compress();
+      plotConfigConverter = null;
     }
     /// <summary>
     /// dekomprimiert die indizierte Quelle und liefert den Inhalt zurück
