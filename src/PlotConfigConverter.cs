@@ -309,7 +309,7 @@ namespace MelraZo.AutoCAD {
     public string GetContentForDisplay() {
       // Turns bare LF into CRLF for the TextBox, e.g. "a\nb" gives "a\r\nb"; an existing "\r\n"
       // would become "\r\r\n".
-      return GetContent().Replace('\n'.ToString(), "\r\n");
+      return GetContent().Replace("\n", "\r\n");
     }
 
 
@@ -319,7 +319,7 @@ namespace MelraZo.AutoCAD {
     public void SetContent(string strContent) {
       // Removes every CR, undoing the display conversion so that the file gets LF-only line ends.
       if (strContent.Contains('\r'))
-        strContent = strContent.Replace('\r'.ToString(), string.Empty);
+        strContent = strContent.Replace("\r", string.Empty);
 
       using (var w = new System.IO.StreamWriter(UnCompressedFile, false, System.Text.Encoding.Default)) {
         w.Write(strContent);

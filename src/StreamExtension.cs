@@ -11,7 +11,7 @@ namespace MelraZo.AutoCAD
         {
             byte[] buffer = new byte[2000];
             int len;
-            while ((len = input.Read(buffer, 0, 2000)) > 0)
+            while ((len = input.Read(buffer, 0, buffer.Length)) > 0)
             {
                 output.Write(buffer, 0, len);
             }
